@@ -29,9 +29,10 @@ public static class Program
                     Thread.Sleep(50);
                     Player.Frame((float)clock.Elapsed.TotalSeconds);
                     clock.Restart();
-                    if (Screen(top) != shown)
+                    var screen = Screen(top);
+                    if (screen != shown)
                     {
-                        Console.Write(shown = Screen(top));
+                        Console.Write(shown = screen);
                     }
                 }
             }
