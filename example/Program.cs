@@ -61,8 +61,7 @@ public static class Program
             var property = component.GetType().GetProperty(words[1]);
             if (method != null)
             {
-                var parameters = method.GetParameters();
-                method.Invoke(component, parameters.Select(p => Convert.ChangeType(argument, p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+                method.Invoke(component, method.GetParameters().Select(p => Convert.ChangeType(argument, p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
                 return;
             }
 

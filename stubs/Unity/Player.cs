@@ -40,13 +40,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void Start(IEnumerator routine)
-        {
-            Step(routine);
-        }
-
         // Runs the routine to its next yield: null waits a frame, WaitForSeconds its seconds
-        private static void Step(IEnumerator routine)
+        internal static void Step(IEnumerator routine)
         {
             routines.Remove(routine);
             if (routine.MoveNext())

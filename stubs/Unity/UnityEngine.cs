@@ -188,7 +188,7 @@ namespace UnityEngine
     {
         public void StartCoroutine(IEnumerator routine)
         {
-            Player.Start(routine);
+            Player.Step(routine);
         }
     }
 
