@@ -49,7 +49,7 @@ public class TaskListManager : MonoBehaviour
 
     public List<Dictionary<string, int>> ReturnTestVariables()
     {
-        List<Dictionary<string, int>> taskVariables = new List<Dictionary<string, int>>(); ;
+        List<Dictionary<string, int>> taskVariables = new List<Dictionary<string, int>>();
 
         foreach (var taskSelector in instantiatedSelectors)
         {
